@@ -7,6 +7,7 @@ namespace CamtasiaRedirects
     public static class RedirectDefines
     {
         public const string ProductName = "camtasiastudio";
+        public const string RedirectBaseUrl = "https://redirect.example.com/";
     }
 
     /// <summary>
