@@ -744,7 +744,7 @@ namespace CamtasiaInstallerUI
 
         protected override void OnPlanComplete(PlanCompleteEventArgs args)
         {
-            // A failed plan quits with success (0), not with the plan's failing status.
+            // A failed plan quits with the plan's failing status.
             if (args.Status >= (int)ErrorCode.ERROR_SUCCESS)
             {
                 _window.IsWorking = true;
@@ -752,7 +752,7 @@ namespace CamtasiaInstallerUI
             }
             else
             {
-                Quit((int)ErrorCode.ERROR_SUCCESS);
+                Quit(args.Status);
             }
 
             base.OnPlanComplete(args);
