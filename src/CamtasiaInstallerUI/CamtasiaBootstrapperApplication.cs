@@ -108,9 +108,9 @@ namespace CamtasiaInstallerUI
             try
             {
                 // MutexAccessRule allows us to create the mutex while not in an elevated state
-                var mutextAccessRule = new System.Security.AccessControl.MutexAccessRule(new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null), System.Security.AccessControl.MutexRights.FullControl, System.Security.AccessControl.AccessControlType.Allow);
+                var mutexAccessRule = new System.Security.AccessControl.MutexAccessRule(new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null), System.Security.AccessControl.MutexRights.FullControl, System.Security.AccessControl.AccessControlType.Allow);
                 System.Security.AccessControl.MutexSecurity mutexSecurity = new System.Security.AccessControl.MutexSecurity();
-                mutexSecurity.AddAccessRule(mutextAccessRule);
+                mutexSecurity.AddAccessRule(mutexAccessRule);
 
                 // Taking initial ownership with createdNew tells whether this process is the first
                 // instance. The using block holds the mutex for the whole time RunSingleInstance
