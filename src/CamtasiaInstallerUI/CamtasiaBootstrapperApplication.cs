@@ -320,12 +320,12 @@ namespace CamtasiaInstallerUI
                                 if (isWebView2Runtime)
                                 {
                                     _window.ViewModel.ErrorMessageVM.ErrorMessage = string.Format(Properties.Resources.ErrorMessageDialog_WebView2InstallFailed,
-                                        CamtasiaRedirects.RedirectHelper.FormRedirectUri("webview2installfailure",_installedLanguage,"camtasiastudio","27.0.1"), "Camtasia Editor");
+                                        CamtasiaRedirects.RedirectHelper.FormRedirectUri(CamtasiaRedirects.CamtasiaURLTargets.TSC_URL_TARGET_CAMSTUDIO_WEBVIEW2_INSTALL_FAILURE,_installedLanguage,CamtasiaRedirects.RedirectDefines.ProductName,"27.0.1"), "Camtasia Editor");
                                 }
                                 else if (isMSVCRedist)
                                 {
                                     _window.ViewModel.ErrorMessageVM.ErrorMessage = string.Format(Properties.Resources.ErrorMessageDialog_MSVCRedistInstallFailed,
-                                        CamtasiaRedirects.RedirectHelper.FormRedirectUri("msvcredistx64installfailure",_installedLanguage, "camtasiastudio","27.0.1"), "Camtasia Editor");
+                                        CamtasiaRedirects.RedirectHelper.FormRedirectUri(CamtasiaRedirects.CamtasiaURLTargets.TSC_URL_TARGET_CAMSTUDIO_MSVCREDIST_X64_INSTALL_FAILURE,_installedLanguage, CamtasiaRedirects.RedirectDefines.ProductName,"27.0.1"), "Camtasia Editor");
                                 }
                                 else if (isDotNetDesktopRuntime)
                                 {
