@@ -583,7 +583,7 @@ namespace CamtasiaInstallerUI
                     }
                     else
                     {
-                        Quit((int)0); // Already installed
+                        Quit((int)ErrorCode.ERROR_SUCCESS); // Already installed
                     }
                 }
             }
